@@ -1,0 +1,53 @@
+namespace Selrifen.UpdateForm.Form
+{
+    /// <summary>
+    /// The explicit values run 0 to 42 with no gaps. Add new texts at the end so existing numbers,
+    /// and anything stored or indexed by them, keep their meaning.
+    /// </summary>
+    public enum UMTextDef
+    {
+        exit_game = 0,
+        ok = 1,
+        cancel = 2,
+        not_wifi_tips = 3,
+        go_on = 4,
+        exit = 5,
+        no_net_tips = 6,
+        trans_res = 7,
+        init_res = 8,
+        update_client = 9,
+        download_base_res = 10,
+        release_res = 11,
+        check_res = 12,
+        update_res = 13,
+        res_loading = 14,
+        trans_which_res = 15,
+        begin_preload_res = 16,
+        init_res_failed = 17,
+        retry_conn_net = 18,
+        retry = 19,
+        net_ex = 20,
+        download_map_failed = 21,
+        download_rxml_failed = 22,
+        net_instability = 23,
+        no_lxml = 24,
+        map_md5_err = 25,
+        parse_lxml_err = 26,
+        parse_map_err = 27,
+        parse_rxml_err = 28,
+        rxml_md5_err = 29,
+        no_rxml = 30,
+        rxml_path_err = 31,
+        save_lxml_err = 32,
+        trans_res_failed = 33,
+        unzip_res_failed = 34,
+        abort = 35,
+        download_client_err = 36,
+        res_need_update = 37,
+        need_playing_update = 38,
+        not_wifi_download = 39,
+        download_for_enter = 40,
+        download = 41,
+        client_old_tips = 42,
+    }
+}
