@@ -286,6 +286,7 @@ public class UITextureEx : UITexture
     void CloseGray()
     {
         grayMaterial = null;
+        isGray = false;
         // Clearing the custom material returns the widget to its default texture material.
         material = null;
     }
@@ -296,6 +297,7 @@ public class UITextureEx : UITexture
     void CloseBlur()
     {
         blurMaterial = null;
+        isBlur = false;
         if (blurRT != null)
         {
             RenderTexture.ReleaseTemporary(blurRT);
