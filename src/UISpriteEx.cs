@@ -26,7 +26,7 @@ public class UISpriteEx : UISprite
             }
             if (grayMaterial != null)
             {
-                grayMaterial.mainTexture = mat.mainTexture;
+                grayMaterial.mainTexture = mat != null ? mat.mainTexture : null;
                 return grayMaterial;
             }
             return mat;
@@ -51,7 +51,7 @@ public class UISpriteEx : UISprite
             grayMaterialNut = new Material(Shader.Find("Unlit/NGUI_TintColor"))
             {
                 hideFlags = HideFlags.HideAndDontSave,
-                mainTexture = material.mainTexture
+                mainTexture = mainTexture
             };
         grayMaterial = grayMaterialNut;        
         // Without this panel refresh, the panel keeps drawing with the old material until it
@@ -155,6 +155,17 @@ public class UISpriteEx : UISprite
     }
 
     /// <summary>
+    /// The cut kept by Convert2Texture goes with the sprite.
+    /// </summary>
+    void OnDestroy()
+    {
+        if (divideSprite != null)
+        {
+            Destroy(divideSprite);
+        }
+    }
+
+    /// <summary>
     /// 获取UISprite在其中的UV坐标
     /// </summary>
     /// <param name="sprite"></param>
@@ -234,7 +245,15 @@ public class UISpriteEx : UISprite
         //划分梯花的字段，当isRefrash为true时才刷新成图片，可能会导致抖动，默认是不刷新
         if (divideSprite == null || isRefrash)
         {
+            if (divideSprite != null)
+            {
+                Destroy(divideSprite);
+            }
             divideSprite = CreateRTfromSpriteSize(this);
+            if (divideSprite == null)
+            {
+                return null;
+            }
 
             Vector4 spriteUVArea = GetSpriteDrawingUV(this);
             Matrix4x4 convertMatrix = new Matrix4x4();
@@ -268,6 +287,10 @@ public class UISpriteEx : UISprite
 
         // Each call allocates a new RenderTexture, and the caller owns it.
         RenderTexture result = CreateRTfromSpriteSize(sprite);
+        if (result == null)
+        {
+            return null;
+        }
         Vector4 spriteUVArea = GetSpriteDrawingUV(sprite);
         Matrix4x4 convertMatrix = new Matrix4x4();
         convertMatrix.SetRow(0, new Vector4(spriteUVArea.z - spriteUVArea.x, 0, 0, 0));
@@ -327,6 +350,10 @@ public class UISpriteEx : UISprite
         }
 
         UISpriteData sd = sprite.GetAtlasSprite();
+        if (sd == null)
+        {
+            return null;
+        }
 
         // Sized to the sprite's pixel rect in the atlas. Point filtering keeps the copied pixels
         // from being smoothed.

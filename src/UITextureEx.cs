@@ -189,6 +189,9 @@ public class UITextureEx : UITexture
     /// </summary>
     public void SetBlur()
     {
+        // Blurring again returns the last blur's temporaries and starts from the unblurred texture.
+        if (blurRT != null && mainTexture == blurRT)
+            CloseBlur();
         orignalTexture = mainTexture;
 
         if (blurMaterialNut == null)
@@ -318,6 +321,14 @@ public class UITextureEx : UITexture
     /// <param name="mat"></param>
     void OnRender(Material mat)
     {
+    }
+
+    /// <summary>
+    /// Returns the blur's temporaries with the widget.
+    /// </summary>
+    void OnDestroy()
+    {
+        CloseBlur();
     }
 
     void Blur()
@@ -554,8 +565,10 @@ public class LocalAxisCurve : EasyMath.ConstCurve
     /// <param name="startPos"></param>
     public override void ResetTargetVector(UnityEngine.Vector3 targetPos, UnityEngine.Vector3? startPos = null)
     {
-        base.ResetTargetVector(targetPos, null);
+        base.ResetTargetVector(targetPos, startPos);
 
+        if (m_localAxis != null && startPos.HasValue)
+            m_localAxis.transform.position = startPos.Value;
         if (m_localAxis != null)
             m_localAxis.transform.localRotation = UnityEngine.Quaternion.LookRotation(m_targetVector);
         // Length of the target vector. It drives the extra forward movement added along local z.

@@ -56,6 +56,9 @@ public class Curve
         Vector3 other = new Vector3(-5, 7, 2);
         curve.ResetTargetVector(other);
         Near(other, curve.UpdateCurvePosByNormalizedTime(1));
+        curve.ResetTargetVector(Target, other);
+        Near(other, curve.UpdateCurvePosByNormalizedTime(0));
+        Near(Target, curve.UpdateCurvePosByNormalizedTime(1));
 
         curve.Clear();
         foreach (string name in new[] { "m_localAxis", "m_localPos" })

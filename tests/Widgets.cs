@@ -114,7 +114,9 @@ public class Widgets
         Assert.Equal(new Vector4(0, 0.125f, 0, 0), Matrix(1));
         Assert.Equal(new Vector4(0.25f, 0.875f, 0, 1), Matrix(3));
         Assert.Same(cut, sprite.Convert2Texture());
-        Assert.NotSame(cut, sprite.Convert2Texture(true));
+        Texture refreshed = sprite.Convert2Texture(true);
+        Assert.NotSame(cut, refreshed);
+        Assert.False(cut);
         Assert.NotSame(UISpriteEx.Convert2Texture(sprite), UISpriteEx.Convert2Texture(sprite));
         RenderTexture target = new RenderTexture(64, 64, 0);
         Assert.Same(target, UISpriteEx.Convert2Texture(sprite, target));
@@ -122,6 +124,8 @@ public class Widgets
         UISprite temporary = UISpriteEx.CreateTemUISprite();
         Assert.Equal("temporary uisprite", temporary.gameObject.name);
         Assert.Equal(100000, temporary.transform.position.x);
+        UnityEngine.Object.Destroy(sprite.gameObject);
+        Assert.False(refreshed);
     }
 
     [Theory]
@@ -198,6 +202,7 @@ public class Widgets
         Texture2D photo = new Texture2D(512, 256);
         UITextureEx texture = TextureWidget(photo);
         texture.IsBlur = true;
+        texture.SetBlur();
 
         RenderTexture blurred = Assert.IsType<RenderTexture>(texture.mainTexture);
         Assert.Equal(new[] { 512, 256 }, new[] { blurred.width, blurred.height });
@@ -215,6 +220,12 @@ public class Widgets
         empty.SetBlur();
         Assert.True(empty.IsBlur);
         Assert.Null(empty.mainTexture);
+
+        UITextureEx destroyed = TextureWidget(new Texture2D(96, 48));
+        destroyed.SetBlur();
+        Texture held = destroyed.mainTexture;
+        UnityEngine.Object.Destroy(destroyed.gameObject);
+        Assert.Same(held, RenderTexture.GetTemporary(96, 48, 0));
     }
 
     [Fact]

@@ -13,9 +13,17 @@ namespace UnityEngine
         public string name { get; set; }
         public HideFlags hideFlags { get; set; }
 
+        /// <summary>
+        /// A destroyed GameObject sends OnDestroy to each of its components that woke.
+        /// </summary>
         public static void Destroy(Object obj)
         {
             obj.destroyed = true;
+            GameObject gameObject = obj as GameObject;
+            if (gameObject != null)
+            {
+                gameObject.SendToAwake("OnDestroy");
+            }
         }
 
         /// <summary>
@@ -105,6 +113,17 @@ namespace UnityEngine
             foreach (Component component in waking)
             {
                 Send(component, "Start");
+            }
+        }
+
+        internal void SendToAwake(string message)
+        {
+            foreach (Component component in components)
+            {
+                if (!asleep.Contains(component))
+                {
+                    Send(component, message);
+                }
             }
         }
 

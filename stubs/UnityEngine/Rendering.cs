@@ -132,13 +132,25 @@ namespace UnityEngine
 
         public static RenderTexture active { get; set; }
 
+        private static readonly List<RenderTexture> released = new List<RenderTexture>();
+
+        /// <summary>
+        /// A released temporary of the same size is handed out again before a new one is made.
+        /// </summary>
         public static RenderTexture GetTemporary(int width, int height, int depth)
         {
-            return new RenderTexture(width, height, depth);
+            RenderTexture free = released.Find(rt => rt.width == width && rt.height == height);
+            if (free == null)
+            {
+                return new RenderTexture(width, height, depth);
+            }
+            released.Remove(free);
+            return free;
         }
 
         public static void ReleaseTemporary(RenderTexture temp)
         {
+            released.Add(temp);
         }
     }
 
