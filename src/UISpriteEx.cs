@@ -4,7 +4,7 @@ using System;
 public class UISpriteEx : UISprite
 {
     protected UIPanel panelObj = null;
-    protected static Material grayMaterialNut = null;
+    protected static Material sharedGrayMaterial = null;
     protected Material grayMaterial = null;
 
     protected static Material cutSpriteMaterial = null;
@@ -47,13 +47,13 @@ public class UISpriteEx : UISprite
         // Created once and shared by every UISpriteEx. HideAndDontSave keeps it out of the scene
         // and out of saved assets. Its initial texture comes from the first caller only; the
         // material getter replaces it per sprite.
-        if (grayMaterialNut == null)
-            grayMaterialNut = new Material(Shader.Find("Unlit/NGUI_TintColor"))
+        if (sharedGrayMaterial == null)
+            sharedGrayMaterial = new Material(Shader.Find("Unlit/NGUI_TintColor"))
             {
                 hideFlags = HideFlags.HideAndDontSave,
                 mainTexture = mainTexture
             };
-        grayMaterial = grayMaterialNut;        
+        grayMaterial = sharedGrayMaterial;        
         // Without this panel refresh, the panel keeps drawing with the old material until it
         // rebuilds for some other reason.
         RefreshPanel(this.gameObject);

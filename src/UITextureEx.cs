@@ -40,12 +40,12 @@ public class UITextureEx : UITexture
 
     [SerializeField] protected bool isGray;
     protected UIPanel panelObj = null;
-    protected static Material grayMaterialNut = null;
+    protected static Material sharedGrayMaterial = null;
     protected Material grayMaterial = null;
 
 
     [SerializeField] protected bool isBlur = false;
-    protected static Material blurMaterialNut = null;
+    protected static Material sharedBlurMaterial = null;
     protected Material blurMaterial = null;
     protected RenderTexture blurRT = null;
     protected RenderTexture blurSource = null;
@@ -117,8 +117,8 @@ public class UITextureEx : UITexture
     {
         base.OnAwake();
 
-        if (blurMaterialNut == null)
-            blurMaterialNut = new Material(Shader.Find("Unlit/NGUI_GaussianBlur"))
+        if (sharedBlurMaterial == null)
+            sharedBlurMaterial = new Material(Shader.Find("Unlit/NGUI_GaussianBlur"))
             {
                 hideFlags = HideFlags.HideAndDontSave,
                 mainTexture = mainTexture,
@@ -162,13 +162,13 @@ public class UITextureEx : UITexture
     public void SetGray()
     {
         // Shared by every UITextureEx. Its texture is taken from the first caller only.
-        if (grayMaterialNut == null)
-            grayMaterialNut = new Material(Shader.Find("Unlit/NGUI_TintColor"))
+        if (sharedGrayMaterial == null)
+            sharedGrayMaterial = new Material(Shader.Find("Unlit/NGUI_TintColor"))
             {
                 hideFlags = HideFlags.HideAndDontSave,
                 mainTexture = mainTexture
             };
-        grayMaterial = grayMaterialNut;
+        grayMaterial = sharedGrayMaterial;
         base.material = grayMaterial;
         isGray = true;
         RefreshPanel(this.gameObject);
@@ -194,13 +194,13 @@ public class UITextureEx : UITexture
             CloseBlur();
         orignalTexture = mainTexture;
 
-        if (blurMaterialNut == null)
-            blurMaterialNut = new Material(Shader.Find("Unlit/NGUI_GaussianBlur"))
+        if (sharedBlurMaterial == null)
+            sharedBlurMaterial = new Material(Shader.Find("Unlit/NGUI_GaussianBlur"))
             {
                 hideFlags = HideFlags.HideAndDontSave,
                 mainTexture = mainTexture
             };
-        blurMaterial = blurMaterialNut;
+        blurMaterial = sharedBlurMaterial;
 
 
 

@@ -206,11 +206,11 @@ public class Widgets
 
         RenderTexture blurred = Assert.IsType<RenderTexture>(texture.mainTexture);
         Assert.Equal(new[] { 512, 256 }, new[] { blurred.width, blurred.height });
-        Assert.Equal("Unlit/NGUI_GaussianBlur", Shared("blurMaterialNut").shader.name);
-        Assert.Equal(2.75f, Shared("blurMaterialNut").GetFloat("_DownSampleValue"));
+        Assert.Equal("Unlit/NGUI_GaussianBlur", Shared("sharedBlurMaterial").shader.name);
+        Assert.Equal(2.75f, Shared("sharedBlurMaterial").GetFloat("_DownSampleValue"));
         texture.BlurIterations = 2;
         texture.Refrash();
-        Assert.Equal(1.75f, Shared("blurMaterialNut").GetFloat("_DownSampleValue"));
+        Assert.Equal(1.75f, Shared("sharedBlurMaterial").GetFloat("_DownSampleValue"));
         Assert.Same(blurred, texture.mainTexture);
         texture.SetNormal();
         Assert.False(texture.IsBlur);
