@@ -367,10 +367,10 @@ public class UISpriteEx : UISprite
 
     public static UISprite CreateTemUISprite()
     {
-        GameObject font2Image = new GameObject("temporary uisprite");
+        GameObject spriteObject = new GameObject("temporary uisprite");
         // Placed far from the origin so it stays out of view. The caller is responsible for
         // destroying it.
-        font2Image.transform.position = new Vector3(100000, 10000, 0);
-        return font2Image.AddComponent<UISprite>();
+        spriteObject.transform.position = new Vector3(100000, 10000, 0);
+        return spriteObject.AddComponent<UISprite>();
     }
 }
