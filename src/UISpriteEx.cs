@@ -36,7 +36,7 @@ public class UISpriteEx : UISprite
     protected override void OnStart()
     {
         base.OnStart();
-        onRender = new UIDrawCall.OnRenderCallback(OnRender);
+        onRender = OnRender;
     }
 
     /// <summary>
@@ -189,11 +189,9 @@ public class UISpriteEx : UISprite
         Texture tex = sprite.mainTexture;
 
         Rect tempRect = new Rect(sd.x, sd.y, sd.width, sd.height);
-        Rect subRect = new Rect(sd.x + sd.borderLeft, sd.y + sd.borderTop, sd.width - sd.borderLeft - sd.borderRight, sd.height - sd.borderBottom - sd.borderTop);
 
         // Convert to texture coordinates
         tempRect = NGUIMath.ConvertToTexCoords(tempRect, tex.width, tex.height);
-        subRect = NGUIMath.ConvertToTexCoords(subRect, tex.width, tex.height);
 
         // Choose the correct flipping mode
         switch (sprite.flip)

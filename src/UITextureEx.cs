@@ -128,7 +128,7 @@ public class UITextureEx : UITexture
     protected override void OnStart()
     {
         base.OnStart();
-        mOnRender = new UIDrawCall.OnRenderCallback(OnRender);
+        mOnRender = OnRender;
 
         // Captured before SetBlur swaps mainTexture, so CloseBlur can restore the unblurred
         // texture.
@@ -206,9 +206,6 @@ public class UITextureEx : UITexture
 
         if (mainTexture != null)
         {
-            int rtW = mainTexture.width >> DownSampleNum;
-            int rtH = mainTexture.height >> DownSampleNum;
-
             // Both are full-size temporaries and must be returned with ReleaseTemporary, which
             // CloseBlur does. blurSource keeps an unblurred copy, so Blur can run again from it
             // without blurring the blurred result.
@@ -338,7 +335,7 @@ public class UITextureEx : UITexture
             return;
         }
         // bias is 1 / 2^DownSampleNum. With DownSampleNum 2 and spread 3, the first value is 0.75.
-        float bias = 1.0f / (1.0f * (1 << DownSampleNum));
+        float bias = 1.0f / (1 << DownSampleNum);
         blurMaterial.SetFloat("_DownSampleValue", BlurSpreadSize * bias);//进行参数传递给Shader用来计算
 
         // Example: a 512x256 source gives 128x64 working buffers with DownSampleNum 2.
@@ -353,10 +350,9 @@ public class UITextureEx : UITexture
 
         for (int i = 0; i < BlurIterations; i++)
         {
-            float iterationOffs = (i * 1.0f);
             // The offset grows by one per iteration: 0.75, 1.75, 2.75 for three iterations. With
             // BlurIterations 0, only the downsample is copied back.
-            blurMaterial.SetFloat("_DownSampleValue", BlurSpreadSize * bias + iterationOffs);
+            blurMaterial.SetFloat("_DownSampleValue", BlurSpreadSize * bias + i);
 
             //vert hor
             RenderTexture buffer1 = RenderTexture.GetTemporary(rtW, rtH, 0);

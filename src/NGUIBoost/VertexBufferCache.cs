@@ -34,8 +34,7 @@ namespace NGUIBoost
 		private int __FixRequireSize(int size) {
 			int totalTangle = Utils.RoundTrangleCount(size >> 1);
 			// Always returns an even size: twice the rounded count, plus two.
-			int requestSize = ((totalTangle + 1) << 1);
-			return requestSize;
+			return (totalTangle + 1) << 1;
 		}
 
 		private int __HashBucketId(int dirty, int capacity) {

@@ -107,13 +107,12 @@ public class UIAtlas : MonoBehaviour
 }
 
 /// <summary>
-/// A sprite's pixel rect in its atlas, measured from the atlas's top-left, and its borders.
+/// A sprite's pixel rect in its atlas, measured from the atlas's top-left.
 /// </summary>
 public class UISpriteData
 {
     public string name;
     public int x, y, width, height;
-    public int borderLeft, borderRight, borderTop, borderBottom;
 }
 
 public class UIPanel : MonoBehaviour
