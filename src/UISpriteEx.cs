@@ -80,11 +80,11 @@ public class UISpriteEx : UISprite
         // replaced by 1 when the sprite is shown again.
         if (isVisible)
         {
-            transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+            transform.localScale = Vector3.one;
         }
         else
         {
-            transform.localScale = new Vector3(0f, 0f, 0f);
+            transform.localScale = Vector3.zero;
         }
     }
 

@@ -233,11 +233,11 @@ public class UITextureEx : UITexture
     {
         if (isVisible)
         {
-            this.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+            this.transform.localScale = Vector3.one;
         }
         else
         {
-            this.transform.localScale = new Vector3(0f, 0f, 0f);
+            this.transform.localScale = Vector3.zero;
         }
     }
 
