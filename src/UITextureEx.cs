@@ -539,14 +539,14 @@ public class LocalAxisCurve : EasyMath.ConstCurve
 	protected GameObject m_localPos = null;
     private float m_zDistance = 0;
 
-    public LocalAxisCurve(float totalCurveTime, UnityEngine.Vector3 startPos, UnityEngine.Vector3 targetPos, float rotation = 0)
+    public LocalAxisCurve(float totalCurveTime, Vector3 startPos, Vector3 targetPos, float rotation = 0)
         : base(totalCurveTime, startPos, targetPos, rotation)
 	{
 		if(m_localAxis == null)
 		{
 			// A pivot at startPos turned to face the target vector. Curve points are set on the
 			// child in this local frame and read back in world space.
-			m_localAxis = new UnityEngine.GameObject();
+			m_localAxis = new GameObject();
 			m_localAxis.transform.position = startPos;
 			this.ResetTargetVector(targetPos);
 			if(m_localAxis != null)
@@ -559,16 +559,16 @@ public class LocalAxisCurve : EasyMath.ConstCurve
     /// </summary>
     /// <param name="targetPos"></param>
     /// <param name="startPos"></param>
-    public override void ResetTargetVector(UnityEngine.Vector3 targetPos, UnityEngine.Vector3? startPos = null)
+    public override void ResetTargetVector(Vector3 targetPos, Vector3? startPos = null)
     {
         base.ResetTargetVector(targetPos, startPos);
 
         if (m_localAxis != null && startPos.HasValue)
             m_localAxis.transform.position = startPos.Value;
         if (m_localAxis != null)
-            m_localAxis.transform.localRotation = UnityEngine.Quaternion.LookRotation(m_targetVector);
+            m_localAxis.transform.localRotation = Quaternion.LookRotation(m_targetVector);
         // Length of the target vector. It drives the extra forward movement added along local z.
-        m_zDistance = UnityEngine.Vector3.Distance(UnityEngine.Vector3.zero, m_targetVector);
+        m_zDistance = Vector3.Distance(Vector3.zero, m_targetVector);
     }
 
     /// <summary>
@@ -576,7 +576,7 @@ public class LocalAxisCurve : EasyMath.ConstCurve
     /// </summary>
     /// <param name="deltaTime"></param>
     /// <returns></returns>
-    public override UnityEngine.Vector3? UpdateCurvePosByDeltaTime(float deltaTime)
+    public override Vector3? UpdateCurvePosByDeltaTime(float deltaTime)
     {
         // Once elapsed plus delta reaches the total time, the call returns null and time does not
         // advance, so the exact end point is never produced here.
@@ -596,19 +596,19 @@ public class LocalAxisCurve : EasyMath.ConstCurve
     /// </summary>
     /// <param name="normalizedTime"></param>
     /// <returns></returns>
-    public override UnityEngine.Vector3? UpdateCurvePosByNormalizedTime(float normalizedTime)
+    public override Vector3? UpdateCurvePosByNormalizedTime(float normalizedTime)
     {
         // Returns null outside 0..1 or when there is no child object.
         if ((normalizedTime >= 0) && (normalizedTime <= 1))
         {
             //驱动linear曲线
-            UnityEngine.Vector3 linearCurvePos = this.EvaluateCurve(normalizedTime);
+            Vector3 linearCurvePos = this.EvaluateCurve(normalizedTime);
 
             if (m_localPos != null)
             {
                 // Lerp from zero to t·d by t gives t²·d on local z. Example: d = 10 gives 2.5 at t
                 // = 0.5 and 10 at t = 1, an ease-in along the facing direction.
-                UnityEngine.Vector3 zDeltaOffset = UnityEngine.Vector3.Lerp(UnityEngine.Vector3.zero, new UnityEngine.Vector3(0, 0, normalizedTime * m_zDistance), normalizedTime);
+                Vector3 zDeltaOffset = Vector3.Lerp(Vector3.zero, new Vector3(0, 0, normalizedTime * m_zDistance), normalizedTime);
                 linearCurvePos += zDeltaOffset;
                 m_localPos.transform.localPosition = linearCurvePos;
                 return m_localPos.transform.position;
